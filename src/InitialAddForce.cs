@@ -1,0 +1,13 @@
+using UnityEngine;
+
+public class InitialAddForce : MonoBehaviour
+{
+    public float Force;
+    
+    void Start()
+    {
+        // Adds a single upward push of 300 in the default force mode on the first frame. The
+        // result depends on the Rigidbody's mass.
+        gameObject.GetComponent<Rigidbody>().AddForce(Vector3.up * 300);
+    }
+}

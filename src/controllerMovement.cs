@@ -112,7 +112,7 @@ public class controllerMovement : MonoBehaviour
 
         
             //running
-            if (Input.GetKey(KeyCode.LeftShift) && !crouch.isCrouching)
+            if (Input.GetKey(KeyCode.LeftShift) && !crouch.isCrouching && staminaBar.canRun && staminaCount.canRun)
             {
                 // Run speed starts only when there is movement input. Holding Shift with no input
                 // keeps the current speed and running state.

@@ -47,6 +47,7 @@ namespace UnityEngine
         // Moves one axis at a time; a non-trigger collider in the way stops that axis at its face.
         public CollisionFlags Move(Vector3 motion)
         {
+            Physics.PushOut(this);
             var flags = CollisionFlags.None;
             var hits = new List<(Collider c, Vector3 normal)>();
             for (int axis = 0; axis < 3; axis++)
@@ -61,6 +62,10 @@ namespace UnityEngine
                 var n = Vector3.zero; n[axis] = motion[axis] < 0 ? 1 : -1;
                 hits.Add((blocker, n));
             }
+            // Resting against a floor or ceiling counts too, as the controller's step passes find it.
+            float up = 0.01f, down = -0.01f;
+            if (Physics.Sweep(this, 1, ref up) != null) flags |= CollisionFlags.Above;
+            if (Physics.Sweep(this, 1, ref down) != null) flags |= CollisionFlags.Below;
             collisionFlags = flags;
             foreach (var h in hits)
                 Engine.SendToObject(gameObject, "OnControllerColliderHit", new ControllerColliderHit
@@ -208,6 +213,23 @@ namespace UnityEngine
                 if (Math.Abs(allowed) <= Math.Abs(d)) { d = Math.Sign(d) == Math.Sign(allowed) ? allowed : 0; blocker = c; }
             }
             return blocker;
+        }
+
+        // A controller that overlaps a solid collider (say, after growing) is pushed out the shortest way.
+        internal static void PushOut(Collider self)
+        {
+            foreach (var c in All())
+            {
+                if (c.isTrigger || Mine(self, c) || !Overlap(self.Center, self.Half, c.Center, c.Half, Eps)) continue;
+                var step = Vector3.zero;
+                float best = float.MaxValue;
+                for (int i = 0; i < 3; i++)
+                {
+                    float d = self.Center[i] - c.Center[i], pen = self.Half[i] + c.Half[i] - Math.Abs(d);
+                    if (pen < best) { best = pen; step = Vector3.zero; step[i] = d >= 0 ? pen : -pen; }
+                }
+                self.transform.position += step;
+            }
         }
 
         // One fixed step: bodies move, then trigger and contact changes are sent.

@@ -12,6 +12,9 @@ static class Scene
     public static void Start(params (string name, Action build)[] scenes)
     {
         Engine.Reset();
+        // Statics that a scene without their owner would otherwise keep from an earlier test.
+        staminaBar.canRun = staminaCount.canRun = true;
+        Pause.isPaused = playerHealth.playerIsDead = crouch.isCrouching = false;
         foreach (var s in scenes) Engine.AddScene(s.name, s.build);
         Engine.Load(0);
     }
@@ -22,7 +25,7 @@ static class Scene
     {
         var g = new GameObject(name);
         if (parent != null) g.transform.SetParent(parent, false);
-        g.transform.position = position;
+        g.transform.localPosition = position;
         if (tag != null) g.tag = tag;
         g.SetActive(active);
         return g;

@@ -37,21 +37,21 @@ public class itemSwitching : MonoBehaviour
     private Transform equippedItemHolder;
     private Transform unequippedItemHolder;
 
-    private Transform hammerPlayer;
-    private Transform screwDriverPlayer;
-    private Transform pistolPlayer;
-    private Transform machinegunPlayer;
-    private Transform shotgunPlayer;
-    private Transform flashlightPlayer;
-    private Transform key1Player;
-    private Transform key2Player;
-    private Transform leverPlayer;
-    private Transform sledgehammerPlayer;
-    private Transform axePlayer;
-    private Transform rustSprayPlayer;
-    private Transform discPlayer;
-    private Transform shovelPlayer;
-    private Transform boltCuttersPlayer;
+    public Transform hammerPlayer;
+    public Transform screwDriverPlayer;
+    public Transform pistolPlayer;
+    public Transform machinegunPlayer;
+    public Transform shotgunPlayer;
+    public Transform flashlightPlayer;
+    public Transform key1Player;
+    public Transform key2Player;
+    public Transform leverPlayer;
+    public Transform sledgehammerPlayer;
+    public Transform axePlayer;
+    public Transform rustSprayPlayer;
+    public Transform discPlayer;
+    public Transform shovelPlayer;
+    public Transform boltCuttersPlayer;
 
     // Start is called before the first frame update
     void Start()

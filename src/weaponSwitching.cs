@@ -335,6 +335,7 @@ public class weaponSwitching : MonoBehaviour
         weapons[previouslyActive].weaponObj.SetActive(false);
 
         weapons[activeWeapon].weaponObj.SetActive(true);
+        setUsingFlags(activeWeapon);
 
         justSwitched = true;
 
@@ -370,6 +371,7 @@ public class weaponSwitching : MonoBehaviour
         weapons[previouslyActive].weaponObj.SetActive(false);
 
         weapons[switchToo].weaponObj.SetActive(true);
+        setUsingFlags(switchToo);
 
         activeWeapon = switchToo;
 
@@ -377,6 +379,14 @@ public class weaponSwitching : MonoBehaviour
         yield return new WaitForSeconds(0.333f);
 
         switching = false;
+    }
+
+    // Slot 0 is the pistol, 1 the machine gun and 2 the shotgun, as the number keys pair them.
+    void setUsingFlags(int slot)
+    {
+        usingPistol = slot == 0;
+        usingMachineGun = slot == 1;
+        usingShotgun = slot == 2;
     }
 
     public void pickedUpWeapon(int weaponNumber)
@@ -390,6 +400,7 @@ public class weaponSwitching : MonoBehaviour
         weapons[weaponNumber].hasWeapon = true;
 
         weapons[weaponNumber].weaponObj.SetActive(true);
+        setUsingFlags(weaponNumber);
         meleeCrosshair.enabled = true;
         pistolCrosshair.enabled = true;
         machinegunCrosshair.enabled = true;

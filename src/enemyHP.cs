@@ -136,8 +136,8 @@ public class enemyHP : MonoBehaviour
 
             activeRagdoll activeRagdollScript = GetComponent<activeRagdoll>();
             // Controller and agent are switched off before the ragdoll takes over so they stop
-            // driving the transform.
-            enemyControllerScript.enabled = false;
+            // driving the transform. A villager has no controller.
+            if (enemyControllerScript != null) enemyControllerScript.enabled = false;
             gameObject.GetComponent<UnityEngine.AI.NavMeshAgent>().enabled = false;
             capsuleCollider.enabled = false;
             activeRagdollScript.die();

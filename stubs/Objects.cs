@@ -69,6 +69,10 @@ namespace UnityEngine
         {
             var c = new T { gameObject = this };
             components.Add(c);
+            // As Unity serializes them, a script's public arrays and lists start empty, not null.
+            foreach (var f in typeof(T).GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public))
+                if (f.GetValue(c) == null && (f.FieldType.IsArray || f.FieldType.IsGenericType && f.FieldType.GetGenericTypeDefinition() == typeof(List<>)))
+                    f.SetValue(c, f.FieldType.IsArray ? Array.CreateInstance(f.FieldType.GetElementType(), 0) : Activator.CreateInstance(f.FieldType));
             if (c is MonoBehaviour mb && inScene)
             {
                 if (Engine.deferring > 0) Engine.pending.Add(mb);

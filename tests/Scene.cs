@@ -14,7 +14,7 @@ static class Scene
         Engine.Reset();
         // Statics that a scene without their owner would otherwise keep from an earlier test.
         staminaBar.canRun = staminaCount.canRun = true;
-        Pause.isPaused = playerHealth.playerIsDead = crouch.isCrouching = false;
+        Pause.isPaused = playerHealth.playerIsDead = crouch.isCrouching = PlayerManager.isInteracting = false;
         foreach (var s in scenes) Engine.AddScene(s.name, s.build);
         Engine.Load(0);
     }

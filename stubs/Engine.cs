@@ -78,7 +78,7 @@ namespace UnityEngine
             mouseX = nextMouseX; mouseY = nextMouseY; scroll = nextScroll;
             nextMouseX = nextMouseY = nextScroll = 0;
 
-            foreach (var mb in Scripts()) if (!mb.started && Live(mb)) { mb.started = true; Send(mb, "Start"); }
+            foreach (var mb in Scripts()) if (!mb.started && Running(mb)) { mb.started = true; Send(mb, "Start"); }
 
             fixedAccum += Time.deltaTime;
             while (fixedAccum >= Time.fixedDeltaTime - 1e-6)
@@ -111,8 +111,8 @@ namespace UnityEngine
 
         static IEnumerable<MonoBehaviour> Scripts() => objects.Where(g => g.inScene && g.activeInHierarchy)
             .SelectMany(g => g.components.OfType<MonoBehaviour>()).ToList();
-        static bool Live(MonoBehaviour mb) => !mb.destroyed && mb.enabled && mb.gameObject.inScene && mb.gameObject.activeInHierarchy;
-        static void Call(string message) { foreach (var mb in Scripts()) if (mb.started && Live(mb)) Send(mb, message); }
+        static bool Running(MonoBehaviour mb) => !mb.destroyed && mb.enabled && mb.gameObject.inScene && mb.gameObject.activeInHierarchy;
+        static void Call(string message) { foreach (var mb in Scripts()) if (mb.started && Running(mb)) Send(mb, message); }
 
         static void SwapScene()
         {

@@ -185,7 +185,7 @@ namespace UnityEngine
         }
 
         /// <summary>Calls a message on a script by name, as Unity does, if the script has it.</summary>
-        public static void Send(MonoBehaviour mb, string message, params object[] args)
+        internal static void Send(MonoBehaviour mb, string message, params object[] args)
         {
             var m = FindMethod(mb.GetType(), message, args.Length);
             if (m == null) return;

@@ -187,7 +187,7 @@ namespace UnityEngine
             get => parentField == null ? localRotation : parentField.rotation * localRotation;
             set => localRotation = parentField == null ? value : Quaternion.Inverse(parentField.rotation) * value;
         }
-        public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
+        public Vector3 eulerAngles => rotation.eulerAngles;
         public Vector3 forward => rotation * Vector3.forward;
         public Vector3 up => rotation * Vector3.up;
         public Transform root => parentField == null ? this : parentField.root;
@@ -207,7 +207,7 @@ namespace UnityEngine
         public Transform GetChild(int index) => children[index];
         public IEnumerator GetEnumerator() => children.ToList().GetEnumerator();
         public Vector3 TransformDirection(Vector3 v) => rotation * v;
-        public void Rotate(Vector3 eulers) => localRotation = localRotation * Quaternion.Euler(eulers);
+        public void Rotate(Vector3 eulers) => localRotation = localRotation * Quaternion.Euler(eulers.x, eulers.y, eulers.z);
         public void LookAt(Vector3 target)
         {
             Vector3 d = target - position;

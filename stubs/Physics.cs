@@ -7,7 +7,6 @@ using System.Linq;
 namespace UnityEngine
 {
     [Flags] public enum CollisionFlags { None = 0, Sides = 1, Above = 2, Below = 4 }
-    public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
 
     public abstract class Collider : Component
     {
@@ -99,12 +98,9 @@ namespace UnityEngine
         public bool isKinematic, useGravity = true;
         public float mass = 1;
 
-        public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force)
+        public void AddForce(Vector3 force)
         {
-            if (isKinematic) return;
-            float dt = Time.fixedDeltaTime;
-            velocity += mode == ForceMode.Force ? force * dt / mass : mode == ForceMode.Impulse ? force / mass
-                : mode == ForceMode.Acceleration ? force * dt : force;
+            if (!isKinematic) velocity += force * Time.fixedDeltaTime / mass;
         }
     }
 

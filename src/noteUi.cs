@@ -11,9 +11,8 @@ public class noteUi : MonoBehaviour
 
     void Update()
     {
-        // Closes the note on E while interacting, but not while the game is paused, nor in the
-        // first 0.1 s after it opened.
-        if (PlayerManager.isInteracting == true && Input.GetKeyDown(KeyCode.E) && !Pause.isPaused && noteScript.canStopReading)
+        // Closes the note on E while interacting, but not while the game is paused.
+        if (PlayerManager.isInteracting == true && Input.GetKeyDown(KeyCode.E) && !Pause.isPaused)
         {
             // The flare is hidden and the pickup enabled only the first time this note is closed.
             if (!beenRead) {

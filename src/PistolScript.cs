@@ -168,7 +168,7 @@ public class PistolScript : MonoBehaviour
         }
 
         // when mouse is clicked and if its time to fire, player can shoot and not paused
-        if (Input.GetButton("Fire1") && Time.time >= nextShotTime && canShoot == true && Pause.isPaused == false)
+        if (Input.GetButton("Fire1") && Time.time >= nextShotTime && canShoot == true && LoadedAmmo > 0 && Pause.isPaused == false)
         {
             // fireRate 3 gives a shot at most every 0.333 s.
             nextShotTime = Time.time + 1f / fireRate;

@@ -90,6 +90,15 @@ public class WeaponTests
         Assert.Equal(0.6f, loose.velocity.z, 3);
         Aim(40); Fire();
         Assert.NotNull(GameObject.Find("Hole(Clone)"));
+
+        // Nothing left in the magazine or the bank: Fire1 fires nothing.
+        PistolScript.LoadedAmmo = 0; PistolScript.AmmoCount = 0;
+        float hp = crate.hp;
+        Aim(0);
+        Engine.Hold(KeyCode.Mouse0);
+        Engine.Run(1);
+        Assert.Equal(0, PistolScript.LoadedAmmo);
+        Assert.Equal(hp, crate.hp);
     }
 
     [Fact]

@@ -62,6 +62,7 @@ public class weaponSwitching : MonoBehaviour
         justSwitched = false;
         switchingWeapons = false;
         switching = false;
+        setUsingFlags(activeWeapon);
 
     }
 

@@ -226,14 +226,16 @@ public class WeaponTests
     public void WeaponSwitchingSkipsUnownedSlotsAndNamesTheWeapon()
     {
         weaponSwitching weapons = null; TextMeshProUGUI label = null; GameObject[] guns = null;
+        // The last level ended with the shotgun in hand; this one starts with the pistol drawn.
+        weaponSwitching.usingShotgun = true;
         Start(() =>
         {
             Build();
             var holder = Go("WeaponHolder");
-            guns = new[] { Go("Pistol", holder.transform, active: false), Go("MachineGun", holder.transform, active: false), Go("Shotgun", holder.transform, active: false) };
+            guns = new[] { Go("Pistol", holder.transform), Go("MachineGun", holder.transform, active: false), Go("Shotgun", holder.transform, active: false) };
             weapons = holder.Add<weaponSwitching>(w =>
             {
-                w.weapons = guns.Select(g => new Weapon { weaponObj = g }).ToArray();
+                w.weapons = guns.Select(g => new Weapon { weaponObj = g, hasWeapon = g == guns[0] }).ToArray();
                 w.weaponHolder = holder.transform; w.Anim = holder.Add<Animator>();
                 w.meleeCrosshair = Go("C1").Add<UnityEngine.UI.Image>(); w.pistolCrosshair = Go("C2").Add<UnityEngine.UI.Image>();
                 w.machinegunCrosshair = Go("C3").Add<UnityEngine.UI.Image>(); w.shotgunCrosshair = Go("C4").Add<UnityEngine.UI.Image>();
@@ -242,28 +244,29 @@ public class WeaponTests
             label.gameObject.Add<weaponNameUI>();
         });
         Engine.Step();
-        weapons.pickedUpWeapon(0);
-        Engine.Step();
-        Assert.True(guns[0].activeSelf);
         Assert.Equal("PISTOL", label.text);
 
-        weapons.weapons[2].hasWeapon = true;
+        weapons.pickedUpWeapon(2);
         weapons.collectWeaponsCount = 2;
-        Engine.Mouse(0, 0, 1);
+        Engine.Step();
+        Assert.True(guns[2].activeSelf && !guns[0].activeSelf);
+        Assert.Equal("SHOTGUN", label.text);
+
+        Engine.Mouse(0, 0, -1);
         Engine.Step();
         Engine.Run(0.3f);
-        Assert.Equal(2, weapons.activeWeapon);
-        Assert.True(guns[2].activeSelf && !guns[0].activeSelf && !guns[1].activeSelf);
-        Assert.Equal("SHOTGUN", label.text);
+        Assert.Equal(0, weapons.activeWeapon);
+        Assert.True(guns[0].activeSelf && !guns[1].activeSelf && !guns[2].activeSelf);
+        Assert.Equal("PISTOL", label.text);
 
         Engine.Run(0.5f);
         Press(KeyCode.Alpha3);
         Engine.Run(0.7f);
-        Assert.True(guns[2].activeSelf);
-        Press(KeyCode.Alpha2);
+        Assert.True(guns[0].activeSelf);
+        Press(KeyCode.Alpha4);
         Engine.Run(0.7f);
-        Assert.True(guns[0].activeSelf && !guns[2].activeSelf);
-        Assert.Equal("PISTOL", label.text);
+        Assert.True(guns[2].activeSelf && !guns[0].activeSelf);
+        Assert.Equal("SHOTGUN", label.text);
     }
 
     [Fact]

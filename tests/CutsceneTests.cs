@@ -1,5 +1,6 @@
 using TMPro;
 using UnityEngine;
+using UnityStandardAssets.Utility;
 using Xunit;
 using static Scene;
 
@@ -138,5 +139,20 @@ public class CutsceneTests
         Assert.InRange(maxSlow, 0.012f, 0.022f);
         Assert.InRange(maxFast, 0.018f, 0.029f);
         Assert.NotEqual(Vector3.zero, fast.weaponBobHolder.localPosition);
+    }
+
+    [Fact]
+    public void BobCycleRisesToItsAmountAndBackToZero()
+    {
+        var bob = new LerpControlledBob { BobDuration = 0.2f, BobAmount = 0.1f };
+        MonoBehaviour host = null;
+        Start(() => host = Go("Host").Add<audioManager>());
+        host.StartCoroutine(bob.DoBobCycle());
+        Engine.Run(0.19f);
+        Assert.InRange(bob.Offset(), 0.08f, 0.1f);
+        Engine.Run(0.1f);
+        Assert.InRange(bob.Offset(), 0.03f, 0.07f);
+        Engine.Run(0.2f);
+        Assert.Equal(0f, bob.Offset());
     }
 }

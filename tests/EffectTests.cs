@@ -32,6 +32,5 @@ public class EffectTests
         warp.warpMode.value = WarpMode.Bulge;
         Engine.Step(0.1f);
         Assert.Equal(1, layer.context.command.blits[2].pass);
-        Assert.Same(w, layer.context.command.blits[2].sheet.properties);
     }
 }

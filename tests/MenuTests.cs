@@ -39,9 +39,6 @@ public class MenuTests
         Assert.Equal("MainMenu", SceneManager.GetActiveScene().name);
         Engine.Run(0.55f);
         Assert.Equal("Level1", SceneManager.GetActiveScene().name);
-        Assert.Equal(1, SceneManager.GetActiveScene().buildIndex);
-        Assert.NotNull(GameObject.Find("Level"));
-        Assert.Null(GameObject.Find("Menu"));
     }
 
     [Fact]

@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityStandardAssets.Utility;
 using Xunit;
 using static Scene;
 
@@ -53,20 +52,5 @@ public class MusicTests
         Engine.Run(1.1f);
         Assert.Equal(0f, kept.GetComponent<AudioSource>().volume);
         Assert.Equal(0.6f, fadeIn.volume, 3);
-    }
-
-    [Fact]
-    public void BobCycleRisesToItsAmountAndBackToZero()
-    {
-        var bob = new LerpControlledBob { BobDuration = 0.2f, BobAmount = 0.1f };
-        MonoBehaviour host = null;
-        Start(() => host = Go("Host").Add<audioManager>());
-        host.StartCoroutine(bob.DoBobCycle());
-        Engine.Run(0.19f);
-        Assert.InRange(bob.Offset(), 0.08f, 0.1f);
-        Engine.Run(0.1f);
-        Assert.InRange(bob.Offset(), 0.03f, 0.07f);
-        Engine.Run(0.2f);
-        Assert.Equal(0f, bob.Offset());
     }
 }

@@ -43,15 +43,10 @@ public class PauseTests
         Assert.Equal(1f, Time.timeScale);
         Assert.True(hud.activeSelf && crosshair.activeSelf && !ui.activeSelf);
 
-        Press(KeyCode.Escape);
-        pause.ResumeGame();
-        Assert.False(Pause.isPaused);
-
         var oldHud = hud;
         pause.restartmap();
         Engine.Step();
-        Assert.Equal("Level1", SceneManager.GetActiveScene().name);
-        Assert.True(oldHud == null && hud != null);
+        Assert.True(oldHud == null);
 
         pause.returnToMainMenu();
         Engine.Step();

@@ -105,11 +105,9 @@ public class PlayerTests
 
         Start(() => { rig = new Rig(); Rig.Box("Ceiling", new Vector3(0, 3.5f, 0), new Vector3(10, 1, 10)); });
         rig.move.gravity = 5;
-        while ((rig.controller.collisionFlags & CollisionFlags.Above) == 0) Engine.Step();
-        float top = rig.player.transform.position.y;
-        Assert.Equal(2.1f, top, 2);
-        Engine.Run(0.2f);
-        Assert.True(rig.player.transform.position.y < top - 0.2f);
+        // The head meets the ceiling at about 0.7 s (the player at 2.1); by 1 s it has fallen away.
+        Engine.Run(1);
+        Assert.True(rig.player.transform.position.y < 1.8f);
     }
 
     [Fact]

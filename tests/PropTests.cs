@@ -72,7 +72,7 @@ public class PropTests
         Assert.NotNull(GameObject.Find("Blood(Clone)"));
         Assert.Null(GameObject.Find("Projectile(Clone)"));
 
-        Object.Instantiate(projectile, new Vector3(3, 1.6f, 10), Quaternion.identity).GetComponent<Projectileatplayer>().rotationAmmount = 0;
+        Object.Instantiate(projectile, new Vector3(3, 1.6f, 10), Quaternion.identity);
         Engine.Run(1);
         Assert.NotNull(GameObject.Find("Impact(Clone)"));
         Assert.Equal(25f, enemy.hp);

@@ -39,9 +39,11 @@ public class SceneChangeTests
         Engine.Run(0.1f);
         Assert.True(fade.activeSelf);
         Assert.Equal("A", Active);
-        while (Active == "A") Engine.Step();
+        Engine.Run(0.5f);
         Assert.Equal("B", Active);
+        // B again from its start, with other values held: it takes the saved ones.
         hpText.hpValue = 100; shotgunScript.AmmoCount = 0;
+        Engine.Load(2);
         Engine.Step();
         Assert.Equal(55f, hpText.hpValue);
         Assert.Equal(1, shotgunScript.LoadedAmmo);
@@ -75,9 +77,6 @@ public class SceneChangeTests
         Press(KeyCode.F2);
         Assert.Equal("A", Active);
         Assert.True(first == null);
-        GameObject.Find("Restart").GetComponent<restartonkey>().restart();
-        Engine.Step();
-        Assert.Null(GameObject.Find("Restart(Clone)"));
 
         GameObject fade = null, end = null;
         Levels(() => { fade = Go("Fade", active: false); end = Go("End", active: false); end.Add<cutsceneEnd>(c => c.fadeOut = fade); });

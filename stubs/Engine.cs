@@ -26,7 +26,7 @@ namespace UnityEngine
         public static List<string> log = new List<string>();
 
         /// <summary>Forgets every scene, object and input; time starts again at 0.</summary>
-        public static void Reset(int seed = 1)
+        public static void Reset()
         {
             objects.Clear(); routines.Clear(); destroyQueue.Clear(); pending.Clear(); scenes.Clear(); log.Clear();
             held.Clear(); heldBefore.Clear(); hostHeld.Clear();
@@ -34,7 +34,7 @@ namespace UnityEngine
             mouseX = mouseY = scroll = nextMouseX = nextMouseY = nextScroll = 0;
             Time.timeD = Time.unscaledTimeD = 0; Time.deltaTime = Time.unscaledDeltaTime = 0; Time.timeScale = 1; Time.frameCount = 0;
             Cursor.lockState = CursorLockMode.None; Cursor.visible = true;
-            Random.rng = new System.Random(seed);
+            Random.rng = new System.Random(1);
             Physics.Reset();
         }
 
@@ -62,10 +62,10 @@ namespace UnityEngine
         public static void Mouse(float dx, float dy, float scrollDelta = 0) { nextMouseX = dx; nextMouseY = dy; nextScroll = scrollDelta; }
 
         /// <summary>Runs frames of dt seconds until the given real time has passed.</summary>
-        public static void Run(float seconds, float dt = 1f / 60)
+        public static void Run(float seconds)
         {
             double end = Time.unscaledTimeD + seconds - 1e-6;
-            while (Time.unscaledTimeD < end && !quit) Step(dt);
+            while (Time.unscaledTimeD < end && !quit) Step();
         }
 
         /// <summary>Runs one frame.</summary>
@@ -341,13 +341,9 @@ namespace UnityEngine
 
     public enum KeyCode
     {
-        None, Backspace, Tab, Return, Escape, Space,
-        Alpha0, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-        A, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-        UpArrow, DownArrow, RightArrow, LeftArrow,
-        F1, F2, F3, F4, F5, F6, F7, F8, F9, F10, F11, F12,
-        RightShift, LeftShift, RightControl, LeftControl, RightAlt, LeftAlt,
-        Mouse0, Mouse1, Mouse2
+        Escape, Space, Alpha1, Alpha2, Alpha3, Alpha4,
+        A, D, E, F, K, L, Q, R, S, W, F2,
+        LeftShift, LeftControl, Mouse0, Mouse1
     }
 
     public static class Input

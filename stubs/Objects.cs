@@ -19,11 +19,9 @@ namespace UnityEngine
             return an || bn ? an && bn : ReferenceEquals(a, b);
         }
         public static bool operator !=(Object a, Object b) => !(a == b);
-        public static implicit operator bool(Object o) => o != null;
         public override bool Equals(object o) => o is Object ob ? this == ob : o == null && destroyed;
         public override int GetHashCode() => System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this);
 
-        public static T Instantiate<T>(T original) where T : Object => Engine.Copy(original, null, null);
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
             => Engine.Copy(original, position, rotation);
         public static void Destroy(Object obj, float t = 0) { if (obj != null) Engine.destroyQueue.Add((obj, Time.timeD + t)); }
@@ -105,7 +103,6 @@ namespace UnityEngine
             }
             return default;
         }
-        public bool CompareTag(string t) => tag == t;
 
         static IEnumerable<GameObject> Active => Engine.objects.Where(g => g.inScene && g.activeInHierarchy);
         public static GameObject Find(string name) => Active.FirstOrDefault(g => g.name == name);
@@ -190,7 +187,7 @@ namespace UnityEngine
         public Vector3 eulerAngles => rotation.eulerAngles;
         public Vector3 forward => rotation * Vector3.forward;
         public Vector3 up => rotation * Vector3.up;
-        public Transform root => parentField == null ? this : parentField.root;
+        internal Transform root => parentField == null ? this : parentField.root;
 
         // Setting the parent keeps the world position and rotation.
         public Transform parent { get => parentField; set => SetParent(value, true); }
@@ -213,7 +210,6 @@ namespace UnityEngine
             Vector3 d = target - position;
             if (d != Vector3.zero) rotation = Quaternion.LookRotation(d);
         }
-        public void LookAt(Transform target) => LookAt(target.position);
     }
 
     public class ScriptableObject : Object { }
@@ -247,7 +243,7 @@ namespace UnityEngine
     public sealed class TooltipAttribute : Attribute { public TooltipAttribute(string tooltip) { } }
     public sealed class SerializeField : Attribute { }
 
-    public enum CursorLockMode { None, Locked, Confined }
+    public enum CursorLockMode { None, Locked }
     public static class Cursor
     {
         public static CursorLockMode lockState;

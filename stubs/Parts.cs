@@ -109,6 +109,7 @@ namespace UnityEngine.AI
 
 namespace UnityEngine.Audio
 {
+    // The using in npc needs the namespace; nothing in it is called.
     public class AudioMixer : Object { }
 }
 

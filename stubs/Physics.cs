@@ -12,7 +12,7 @@ namespace UnityEngine
     {
         public bool enabled = true;
         public bool isTrigger;
-        public Rigidbody attachedRigidbody => GetComponentInParent<Rigidbody>();
+        internal Rigidbody attachedRigidbody => GetComponentInParent<Rigidbody>();
         internal abstract Vector3 Half { get; }
         internal abstract Vector3 Offset { get; }
         internal Vector3 Center => transform.position + transform.rotation * Offset;
@@ -48,7 +48,7 @@ namespace UnityEngine
         {
             Physics.PushOut(this);
             var flags = CollisionFlags.None;
-            var hits = new List<(Collider c, Vector3 normal)>();
+            var hits = new List<Collider>();
             for (int axis = 0; axis < 3; axis++)
             {
                 float d = motion[axis];
@@ -58,8 +58,7 @@ namespace UnityEngine
                 transform.position += step;
                 if (blocker == null) continue;
                 flags |= axis != 1 ? CollisionFlags.Sides : motion.y < 0 ? CollisionFlags.Below : CollisionFlags.Above;
-                var n = Vector3.zero; n[axis] = motion[axis] < 0 ? 1 : -1;
-                hits.Add((blocker, n));
+                hits.Add(blocker);
             }
             // Resting against a floor or ceiling counts too, as the controller's step passes find it.
             float up = 0.01f, down = -0.01f;
@@ -67,10 +66,7 @@ namespace UnityEngine
             if (Physics.Sweep(this, 1, ref down) != null) flags |= CollisionFlags.Below;
             collisionFlags = flags;
             foreach (var h in hits)
-                Engine.SendToObject(gameObject, "OnControllerColliderHit", new ControllerColliderHit
-                {
-                    collider = h.c, controller = this, moveDirection = motion.normalized, normal = h.normal, point = transform.position
-                });
+                Engine.SendToObject(gameObject, "OnControllerColliderHit", new ControllerColliderHit { collider = h, moveDirection = motion.normalized });
             return flags;
         }
     }
@@ -78,10 +74,7 @@ namespace UnityEngine
     public class ControllerColliderHit
     {
         public Collider collider;
-        public CharacterController controller;
-        public Vector3 moveDirection, normal, point;
-        public GameObject gameObject => collider.gameObject;
-        public Transform transform => collider.transform;
+        public Vector3 moveDirection;
     }
 
     public class Collision
@@ -89,7 +82,6 @@ namespace UnityEngine
         public Collider collider;
         public GameObject gameObject => collider.gameObject;
         public Transform transform => collider.transform;
-        public Rigidbody rigidbody => collider.attachedRigidbody;
     }
 
     public class Rigidbody : Component
@@ -115,7 +107,6 @@ namespace UnityEngine
         public Collider collider { get; internal set; }
         public Vector3 point { get; internal set; }
         public Vector3 normal { get; internal set; }
-        public float distance { get; internal set; }
         public Rigidbody rigidbody => collider.attachedRigidbody;
         public Transform transform => rigidbody != null ? rigidbody.transform : collider.transform;
     }
@@ -123,7 +114,7 @@ namespace UnityEngine
     public static class Physics
     {
         public const int DefaultRaycastLayers = ~(1 << 2);
-        public static Vector3 gravity = new Vector3(0, -9.81f, 0);
+        static readonly Vector3 gravity = new Vector3(0, -9.81f, 0);
         const float Eps = 1e-4f;
         static HashSet<(Collider, Collider)> triggers = new HashSet<(Collider, Collider)>(), contacts = new HashSet<(Collider, Collider)>();
 
@@ -167,15 +158,13 @@ namespace UnityEngine
                 if (Cast(origin, d, c, radius, out float t, out Vector3 n) && t <= best)
                 {
                     best = t; found = true;
-                    hit = new RaycastHit { collider = c, distance = t, normal = n, point = origin + d * t - n * radius };
+                    hit = new RaycastHit { collider = c, normal = n, point = origin + d * t - n * radius };
                 }
             return found;
         }
 
         public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
             => Cast(origin, direction, 0, out hitInfo, maxDistance, layerMask);
-        public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
-            => Cast(origin, direction, 0, out _, maxDistance, layerMask);
         public static bool Raycast(Ray ray, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
             => Cast(ray.origin, ray.direction, 0, out _, maxDistance, layerMask);
         public static bool SphereCast(Vector3 origin, float radius, Vector3 direction, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)

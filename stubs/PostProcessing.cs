@@ -29,7 +29,7 @@ namespace UnityEngine.Rendering
 
 namespace UnityEngine.Rendering.PostProcessing
 {
-    public enum PostProcessEvent { BeforeTransparent, BeforeStack, AfterStack }
+    public enum PostProcessEvent { BeforeStack }
 
     [AttributeUsage(AttributeTargets.Class)]
     public sealed class PostProcessAttribute : Attribute

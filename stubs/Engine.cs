@@ -23,7 +23,7 @@ namespace UnityEngine
         internal static int fixedSteps;
         static double fixedAccum;
         public static bool quit;
-        public static List<string> log = new List<string>();
+        internal static List<string> log = new List<string>();
 
         /// <summary>Forgets every scene, object and input; time starts again at 0.</summary>
         public static void Reset()
@@ -32,7 +32,7 @@ namespace UnityEngine
             held.Clear(); heldBefore.Clear(); hostHeld.Clear();
             deferring = 0; activeScene = sceneToLoad = -1; quit = false; fixedAccum = 0; fixedSteps = 0;
             mouseX = mouseY = scroll = nextMouseX = nextMouseY = nextScroll = 0;
-            Time.timeD = Time.unscaledTimeD = 0; Time.deltaTime = Time.unscaledDeltaTime = 0; Time.timeScale = 1; Time.frameCount = 0;
+            Time.timeD = Time.unscaledTimeD = 0; Time.deltaTime = 0; Time.timeScale = 1; Time.frameCount = 0;
             Cursor.lockState = CursorLockMode.None; Cursor.visible = true;
             Random.rng = new System.Random(1);
             Physics.Reset();
@@ -61,7 +61,7 @@ namespace UnityEngine
         /// <summary>Mouse and scroll movement for the next frame only.</summary>
         public static void Mouse(float dx, float dy, float scrollDelta = 0) { nextMouseX = dx; nextMouseY = dy; nextScroll = scrollDelta; }
 
-        /// <summary>Runs frames of dt seconds until the given real time has passed.</summary>
+        /// <summary>Runs 60 frames a second until the given real time has passed.</summary>
         public static void Run(float seconds)
         {
             double end = Time.unscaledTimeD + seconds - 1e-6;
@@ -72,7 +72,7 @@ namespace UnityEngine
         public static void Step(float dt = 1f / 60)
         {
             Time.frameCount++;
-            Time.unscaledDeltaTime = dt; Time.unscaledTimeD += dt;
+            Time.unscaledTimeD += dt;
             Time.deltaTime = dt * Time.timeScale; Time.timeD += Time.deltaTime;
             heldBefore = new HashSet<KeyCode>(held); held = new HashSet<KeyCode>(hostHeld);
             mouseX = nextMouseX; mouseY = nextMouseY; scroll = nextScroll;
@@ -332,7 +332,6 @@ namespace UnityEngine
     {
         internal static double timeD, unscaledTimeD;
         public static float deltaTime { get; internal set; }
-        public static float unscaledDeltaTime { get; internal set; }
         public static float time => (float)timeD;
         public static float fixedDeltaTime => 0.02f;
         public static float timeScale = 1;

@@ -62,7 +62,6 @@ namespace UnityEngine.Rendering.PostProcessing
 
     public sealed class PropertySheet
     {
-        public Shader shader { get; internal set; }
         public MaterialPropertyBlock properties { get; } = new MaterialPropertyBlock();
     }
 
@@ -71,7 +70,7 @@ namespace UnityEngine.Rendering.PostProcessing
         readonly Dictionary<Shader, PropertySheet> sheets = new Dictionary<Shader, PropertySheet>();
         public PropertySheet Get(Shader shader)
         {
-            if (!sheets.TryGetValue(shader, out var s)) sheets[shader] = s = new PropertySheet { shader = shader };
+            if (!sheets.TryGetValue(shader, out var s)) sheets[shader] = s = new PropertySheet();
             return s;
         }
     }

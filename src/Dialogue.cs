@@ -96,7 +96,9 @@ public class Dialogue : MonoBehaviour
 
     public void startDialogue()
     {
-        // Typing starts at the current index, which the end of NextSentence sets back to 0.
+        // Typing starts at the current index, which the end of NextSentence sets back to 0, on an
+        // empty display, since a box left on screen by dontHideOnEnd still holds its last line.
+        textDisplay.text = "";
         StartCoroutine("TypeSentence");
         textBox.SetActive(true);
         nameTextDisplay.text = npcName;

@@ -29,7 +29,7 @@ public class changeMouseSensitivity : MonoBehaviour
     {
         // Scales 15 to 100%. For example, 7.5 gives 50%. This line reads the value set last frame,
         // so the label lags the slider by one frame.
-        sensitivityPercentage.text = Mathf.RoundToInt(mouseLookScript.sensitivity * (20f/3f)) + "%";
+        sensitivityPercentage.text = Mathf.RoundToInt(sensitivity * (20f/3f)) + "%";
 
         if(mouseLookScript != null){
             mouseLookScript.sensitivity = slider.value;

@@ -52,7 +52,7 @@ public class controllerMovement : MonoBehaviour
     private Vector3 currentVelocity;
 
     public bool Grounded;
-    public float gravity = 25;
+    public float gravity = -25;
     public float groundCheckDistance = .4f;
     public LayerMask groundMask;
 
@@ -106,8 +106,8 @@ public class controllerMovement : MonoBehaviour
             if(characterController.enabled)
                 characterController.Move(currentVelocity * Time.deltaTime);
 
-        // gravity is added, so a positive value pushes upward. A downward pull needs a negative
-        // value set in the Inspector.
+        // gravity is added, so the default negative value pulls downward and a positive value
+        // pushes upward.
         currentVelocity.y += gravity * Time.deltaTime;
 
         

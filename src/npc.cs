@@ -183,6 +183,7 @@ public class npc : MonoBehaviour
                 {
                     int index = Random.Range(0, fleePoints.Length);
                     fleePoint = fleePoints[index];
+                    agent.speed = runSpeed;
                     if (deactivateObj) {
                         objToDeactivate.SetActive(false);
                     }
@@ -338,16 +339,16 @@ public class npc : MonoBehaviour
 
     public void findNewFleePoint()
     {
-        canScream = true;
         if (agent.enabled)
         {
             agent.isStopped = false;
         }
         int index = Random.Range(0, fleePoints.Length);
-        // If the random pick equals the current point, it stays unchanged, so with one flee point
-        // the NPC never moves on.
+        // If the random pick equals the current point, it stays unchanged and does not scream
+        // again, so with one flee point the NPC never moves on.
         if (fleePoints[index] != fleePoint)
         {
+            canScream = true;
             fleePoint = fleePoints[index];
         }
 
@@ -376,6 +377,7 @@ public class npc : MonoBehaviour
         if (hpScript.hp > 0)
         {
             findNewFleePoint();
+            agent.speed = runSpeed;
             state = EnemyStates.flee;
         }
     }

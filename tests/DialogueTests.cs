@@ -61,6 +61,25 @@ public class DialogueTests
     }
 
     [Fact]
+    public void ABoxLeftOnScreenStartsAgainOnTheFirstLine()
+    {
+        Start(() => Build(d => { d.dontHideOnEnd = true; d.waitLength = 0.5f; }));
+        Open();
+        Engine.Run(0.6f);
+        Press(KeyCode.E);
+        Engine.Run(0.5f);
+        Press(KeyCode.E);
+        Assert.True(box.activeSelf);
+        Assert.Equal("Who?", line.text);
+        Engine.Run(0.6f);
+        talk.startDialogue();
+        Engine.Run(0.6f);
+        Assert.Equal("Hello", line.text);
+        Press(KeyCode.E);
+        Assert.Equal("ME", name.text);
+    }
+
+    [Fact]
     public void WaitToMoveGivesControlBackLaterAndCanTalkAfterEndsTalk()
     {
         Start(() => Build(d => { d.sentences = new[] { "Go" }; d.waitToMove = true; d.waitLength = 1; d.canTalkAfter = false; }));

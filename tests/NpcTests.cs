@@ -68,9 +68,11 @@ public class NpcTests
         Assert.True(v.GetComponentInChildren<Animator>().GetBool("hiding"));
         Assert.Equal(1, v.audioSource.plays);
 
-        v.alertToSound();
-        Engine.Step();
-        Assert.Equal(2, v.audioSource.plays);
+        // Seen again at its only flee point: it stays hidden and does not scream again.
+        rig.player.transform.position = new Vector3(22, 0.9f, 8);
+        Engine.Run(0.5f);
+        Assert.True(v.inFov);
+        Assert.Equal(1, v.audioSource.plays);
         v.GetComponent<enemyHP>().dealDamage(100, v.gameObject);
         v.HasBeenShot();
         Engine.Run(0.5f);

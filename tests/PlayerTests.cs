@@ -63,6 +63,20 @@ public class PlayerTests
         Assert.Equal(7.5f, rig.look.sensitivity);
         Assert.Equal(7.5f, changeMouseSensitivity.sensitivity);
         Assert.Equal("50%", label.text);
+
+        // A scene whose player manager has no mouse look still follows the slider.
+        Start(() =>
+        {
+            Manager(Go("Player"));
+            label = Go("%sensitivityText").Add<TextMeshProUGUI>();
+            slider = Go("Slider").Add<Slider>();
+            Go("Sensitivity").Add<changeMouseSensitivity>(c => c.slider = slider);
+        });
+        Engine.Step();
+        slider.value = 3;
+        Engine.Step(); Engine.Step();
+        Assert.Equal(3f, changeMouseSensitivity.sensitivity);
+        Assert.Equal("20%", label.text);
     }
 
     static float Moved(Rig rig, float seconds, params KeyCode[] keys)

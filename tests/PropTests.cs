@@ -37,12 +37,12 @@ public class PropTests
         {
             Go("Effect").Add<destroyOnTimer>(d => d.timeTo = 0.5f);
             up = Go("Pickup").Add<Rigidbody>(r => r.useGravity = false);
-            up.gameObject.Add<InitialAddForce>();
+            up.gameObject.Add<InitialAddForce>(f => f.Force = 150);
             back = Go("Shell").Add<Rigidbody>(r => { r.useGravity = false; r.mass = 2; });
             back.gameObject.Add<InitialAddForceBackwards>(f => f.Force = 100);
         });
         Engine.Step();
-        Assert.Equal(new Vector3(0, 6, 0), up.velocity);
+        Assert.Equal(new Vector3(0, 3, 0), up.velocity);
         Assert.Equal(new Vector3(0, 0, -1), back.velocity);
         Engine.Run(0.35f);
         Assert.NotNull(GameObject.Find("Effect"));

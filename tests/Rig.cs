@@ -38,7 +38,7 @@ class Rig
         move = player.Add<controllerMovement>(m =>
         {
             m.characterController = controller; m.groundCheck = groundCheck.transform; m.groundMask = 1;
-            m.gravity = -25; m.acceleration = 60; m.deceleration = 60;
+            m.acceleration = 60; m.deceleration = 60;
             m.headBobHolder = head.transform; m.weaponBobHolder = weaponBob.transform;
         });
         crouchScript = player.Add<crouch>(c =>

@@ -200,6 +200,7 @@ public class itemSwitching : MonoBehaviour
     {
         switching = true;
         int currentItemIndex = 0;
+        hasCurrentWeapon = false;
 
         foreach (Transform item in transform)
         {
@@ -211,7 +212,6 @@ public class itemSwitching : MonoBehaviour
             }
             else
             {
-                hasCurrentWeapon = false;
                 justSwitched = true;
             }
             currentItemIndex++;

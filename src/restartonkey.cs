@@ -7,8 +7,8 @@ using UnityEngine.SceneManagement;
 public class restartonkey : MonoBehaviour {
 
     private void Update() {
-        // GetKey is true on every held frame, so holding F2 keeps asking for a reload.
-        if (Input.GetKey(KeyCode.F2)) {
+        // GetKeyDown is true only on the frame F2 goes down, so holding it reloads once.
+        if (Input.GetKeyDown(KeyCode.F2)) {
             SceneManager.LoadScene(SceneManager.GetActiveScene().name);
         }
     }

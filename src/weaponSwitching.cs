@@ -120,7 +120,7 @@ public class weaponSwitching : MonoBehaviour
 
                 previouslyActive = activeWeapon;
 
-                activeWeapon = weaponHolder.transform.childCount - 2;
+                activeWeapon = weaponHolder.transform.childCount - 1;
 
                 scrollDir = -1;
 

@@ -400,8 +400,8 @@ public class EnemyControllerMelee : MonoBehaviour
     /// </summary>
     public void CheckFov(Transform target)
     {
-        Vector3 directionToTaget = (target.position - eyePoint.position).normalized;
-        directionToTaget.y *= 0;
+        Vector3 directionToTarget = (target.position - eyePoint.position).normalized;
+        directionToTarget.y *= 0;
 
 
         if (Physics.Raycast(eyePoint.position, (target.position - eyePoint.position), out RaycastHit hit, fovRadius, fovMask))
@@ -409,8 +409,8 @@ public class EnemyControllerMelee : MonoBehaviour
 
             if (hit.transform.tag == "Player")
             {
-                float dotFov = Vector3.Angle(eyePoint.forward + Vector3.zero, directionToTaget);
-                if (dotFov <= fovAngle)
+                float angle = Vector3.Angle(eyePoint.forward, directionToTarget);
+                if (angle <= fovAngle)
                 {
                     inFov = true;
                 }

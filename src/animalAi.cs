@@ -175,7 +175,7 @@ public class animalAi : MonoBehaviour
         if (Physics.Raycast(eyePoint.position, target.position - eyePoint.position, out hit, fovRadius, fovMask))
         {
             // if angle is close enough to the player "see" player
-            float angle = Vector3.Angle(eyePoint.forward + Vector3.zero, directionToTarget);
+            float angle = Vector3.Angle(eyePoint.forward, directionToTarget);
             // Only a direct hit on the Player-tagged collider counts; anything in between on
             // fovMask blocks sight.
             if (hit.transform.tag == "Player" && angle <= fovAngle)

@@ -471,7 +471,7 @@ public class npc : MonoBehaviour
         {
             // The angle is measured from the eye's forward, and a full cone is twice fovAngle
             // wide.
-            if (Vector3.Angle(eyePoint.forward + Vector3.zero, targetDir) <= fovAngle && hit.transform.tag == "Player")
+            if (Vector3.Angle(eyePoint.forward, targetDir) <= fovAngle && hit.transform.tag == "Player")
             {
                 inFov = true;
             }

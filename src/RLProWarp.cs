@@ -30,6 +30,6 @@ public sealed class RLPRO_SRP_Warp_Renderer : PostProcessEffectRenderer<RLProWar
 		sheet.properties.SetVector ("warp", settings.warp);
 
 		// Pass 0 is used only when the warp mode value is 0. Any other mode selects pass 1.
-		RuntimeUtilities.BlitFullscreenTriangle (context.command, context.source, context.destination, sheet, (int)(WarpMode)settings.warpMode == 0 ? 0 : 1, false);
+		RuntimeUtilities.BlitFullscreenTriangle (context.command, context.source, context.destination, sheet, settings.warpMode.value == 0 ? 0 : 1, false);
 		}
 	}

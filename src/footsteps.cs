@@ -23,11 +23,6 @@ public class footsteps : MonoBehaviour
     private float curNextStepTime;
     private float nextStep;
 
-    void Awake()
-    {
-        AudioSource audiosource = gameObject.GetComponent<AudioSource>();  
-    }
-
     // Update is called once per frame
     void Update()
     {

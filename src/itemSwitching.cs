@@ -204,7 +204,6 @@ public class itemSwitching : MonoBehaviour
 
         foreach (Transform item in transform)
         {
-            GameObject current = item.gameObject;
             if (currentItemIndex == activeItem)
             {
                 hasCurrentWeapon = true;

@@ -31,10 +31,10 @@ public class playerHealth : MonoBehaviour {
     /// <summary>
     /// takeDamage has its own cooldown, independent of the trigger one.
     /// </summary>
-    float nextHitModesty = 1f;
+    float nextTakeDamage = 1f;
 
     private float timeTo;
-    private float timeToModesty;
+    private float timeToTakeDamage;
 
     private bool bloodAnimActive;
 
@@ -84,7 +84,7 @@ public class playerHealth : MonoBehaviour {
 
     private void Update() {
         timeTo -= Time.deltaTime;
-        timeToModesty -= Time.deltaTime;
+        timeToTakeDamage -= Time.deltaTime;
 
         // Runs once: deactivating this object at the end stops Update, so nothing here repeats.
         if(hpText.hpValue <= 0) {
@@ -118,7 +118,7 @@ public class playerHealth : MonoBehaviour {
     /// Small 5-point damage with a 1 second cooldown.
     /// </summary>
     public void takeDamage() {
-        if (timeToModesty <= 0f) {
+        if (timeToTakeDamage <= 0f) {
             hpText.hpValue -= 5;
             shakeAnim.SetTrigger("takeDamage");
             int rand = Random.Range(0, clips.Length);
@@ -129,7 +129,7 @@ public class playerHealth : MonoBehaviour {
                 StartCoroutine("DisableBloodVignette");
                 bloodAnimActive = true;
             }
-            timeToModesty = nextHitModesty;
+            timeToTakeDamage = nextTakeDamage;
         }
     }
 

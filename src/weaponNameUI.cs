@@ -10,10 +10,10 @@ public class weaponNameUI : MonoBehaviour {
 
     public static int pistolAmmoValue = 15, machineGunAmmoValue = 50, shotgunAmmoValue = 10, chainsawAmmoValue = 150;
 
-    TextMeshProUGUI count;
+    TextMeshProUGUI nameText;
     void Start()
     {
-        count = GetComponent<TextMeshProUGUI>();
+        nameText = GetComponent<TextMeshProUGUI>();
     }
 
     // Update is called once per frame
@@ -21,28 +21,28 @@ public class weaponNameUI : MonoBehaviour {
     {
         // Checked in order with no else, so if several flags are true the last one wins.
         if (weaponSwitching.usingFlashLight) {
-            count.text = "FLASH LIGHT";
+            nameText.text = "FLASH LIGHT";
         }
         // The crowbar flag shows as KNIFE.
         if (weaponSwitching.usingCrowbar)
         {
-            count.text = "KNIFE";
+            nameText.text = "KNIFE";
         }
         if (weaponSwitching.usingAxe)
         {
-            count.text = "AXE";
+            nameText.text = "AXE";
         }
         if (weaponSwitching.usingPistol)
         {
-            count.text = "PISTOL";
+            nameText.text = "PISTOL";
         }
         if (weaponSwitching.usingMachineGun)
         {
-            count.text = "MACHINE GUN";
+            nameText.text = "MACHINE GUN";
         }
         if (weaponSwitching.usingShotgun)
         {
-            count.text = "SHOTGUN";
+            nameText.text = "SHOTGUN";
         }
     }
 }
